@@ -152,44 +152,44 @@ internal partial class Module1
 	{
 		// The interface pointer sits 4 bytes into the object, so the object start is recovered
 		// before releasing.
-		arm((CRcOBJExport*)((byte*)self - 4));
+		ReleaseExporter((CRcOBJExport*)((byte*)self - 4));
 		return 0;
 	}
 	[System.Runtime.CompilerServices.SpecialName]
-	internal unsafe static ATL.ee* CopyConstructString(ATL.ee* target, ATL.ee* strSrc)
+	internal unsafe static ATL.CStringA* CopyConstructString(ATL.CStringA* target, ATL.CStringA* strSrc)
 	{
-		// The copy shares the source buffer. The header 16 bytes before the text is handed to awk,
+		// The copy shares the source buffer. The header 16 bytes before the text is handed to CloneStringData,
 		// and the target points 16 bytes past whatever header comes back.
-		ATL.CStringData* pStringData = awk((ATL.CStringData*)(*(byte**)strSrc - 16));
+		ATL.CStringData* pStringData = CloneStringData((ATL.CStringData*)(*(byte**)strSrc - 16));
 		*(byte**)target = (byte*)pStringData + 16;
 		return target;
 	}
-	internal unsafe static ATL.ee* AssignString(ATL.ee* target, ATL.ee* strSrc)
+	internal unsafe static ATL.CStringA* AssignString(ATL.CStringA* target, ATL.CStringA* strSrc)
 	{
-		avw((ATL.ff*)target, (ATL.ff*)strSrc);
+		AssignString((ATL.CSimpleStringA*)target, (ATL.CSimpleStringA*)strSrc);
 		return target;
 	}
-	internal unsafe static int CompareToText(ATL.ee* str, sbyte* psz)
+	internal unsafe static int CompareToText(ATL.CStringA* str, sbyte* psz)
 	{
 		// A null comparand raises E_FAIL instead of being passed to _mbscmp.
 		if (psz == null)
 		{
-			apr(-2147467259);
+			AtlThrow(-2147467259);
 		}
 		return _mbscmp(*(byte**)str, (byte*)psz);
 	}
-	internal unsafe static int ReverseFind(ATL.ee* str, sbyte ch)
+	internal unsafe static int ReverseFind(ATL.CStringA* str, sbyte ch)
 	{
 		sbyte* found = (sbyte*)_mbsrchr(*(byte**)str, (byte)ch);
 		// The result is the byte offset of the last match, or -1 when the character is absent. The
 		// scan uses multibyte rules, so the offset counts bytes, not characters.
 		return (found == null) ? (-1) : (int)(found - *(sbyte**)str);
 	}
-	internal unsafe static sbyte* GetString(ATL.ff* str)
+	internal unsafe static sbyte* GetString(ATL.CSimpleStringA* str)
 	{
 		return *(sbyte**)str;
 	}
-	internal unsafe static void SetString(ATL.ff* str, sbyte* pszSrc)
+	internal unsafe static void SetString(ATL.CSimpleStringA* str, sbyte* pszSrc)
 	{
 		// The length is counted up to the terminating zero. A null source gives length 0 and is
 		// passed through as null.
@@ -201,9 +201,9 @@ internal partial class Module1
 				length++;
 			}
 		}
-		atf(str, pszSrc, length);
+		SetString(str, pszSrc, length);
 	}
-	internal unsafe static sbyte* ToCharPointer(ATL.ff* str)
+	internal unsafe static sbyte* ToCharPointer(ATL.CSimpleStringA* str)
 	{
 		return *(sbyte**)str;
 	}
@@ -247,7 +247,7 @@ internal partial class Module1
 	}
 	internal unsafe static void FreeIndexArray(ed* array)
 	{
-		cgu(*(void**)array);
+		free(*(void**)array);
 	}
 	internal unsafe static void ClearIndexArray(ed* array)
 	{
@@ -275,7 +275,7 @@ internal partial class Module1
 		*(int*)holder = 0;
 		return holder;
 	}
-	internal unsafe static IRsConnector** GetConnectorAddress(ATL.fn* holder)
+	internal unsafe static IRsConnector** GetConnectorAddress(ATL.CComPtrBase_IRsConnector* holder)
 	{
 		return (IRsConnector**)holder;
 	}
@@ -313,13 +313,13 @@ internal partial class Module1
 	{
 		return *(IRnEncapsulator**)holder;
 	}
-	internal unsafe static uint GetStringCount(std.er* vector)
+	internal unsafe static uint GetStringCount(std.vector_CStringA* vector)
 	{
 		// The count is the byte distance between the last and first pointers divided by 4, the
 		// size of one string handle.
 		return (uint)((*(int*)((byte*)vector + 16) - *(int*)((byte*)vector + 12)) >> 2);
 	}
-	internal unsafe static ATL.ee* GetStringAt(std.er* vector, uint _Pos)
+	internal unsafe static ATL.CStringA* GetStringAt(std.vector_CStringA* vector, uint _Pos)
 	{
 		// Size is (last - first) / 4, with first at +12 and last at +16. An index at or past it
 		// goes to the CRT invalid-parameter handler, and the pointer is still formed afterwards.
@@ -327,7 +327,7 @@ internal partial class Module1
 		{
 			_invalid_parameter_noinfo();
 		}
-		return (ATL.ee*)(*(byte**)((byte*)vector + 12) + _Pos * 4u);
+		return (ATL.CStringA*)(*(byte**)((byte*)vector + 12) + _Pos * 4u);
 	}
 	internal unsafe static IRdMesh* GetMesh(ATL.fo* holder)
 	{
@@ -414,7 +414,7 @@ internal partial class Module1
 	}
 	internal unsafe static void FreeEdgeArray(fz* edges)
 	{
-		cgu(*(void**)edges);
+		free(*(void**)edges);
 	}
 	internal unsafe static RtEdge* AddEdge(fz* edges)
 	{
@@ -423,7 +423,7 @@ internal partial class Module1
 		// initialised here.
 		if (*(int*)((byte*)edges + 4) == *(int*)((byte*)edges + 8))
 		{
-			awe(edges);
+			GrowEdgeArray(edges);
 		}
 		*(int*)((byte*)edges + 8) = *(int*)((byte*)edges + 8) + 1;
 		uint count = (uint)(*(int*)((byte*)edges + 8));
@@ -448,7 +448,7 @@ internal partial class Module1
 	}
 	internal unsafe static void FreeEdgePointerArray(ga* array)
 	{
-		cgu(*(void**)array);
+		free(*(void**)array);
 	}
 	internal unsafe static void ClearEdgePointerArray(ga* array)
 	{
@@ -467,7 +467,7 @@ internal partial class Module1
 	{
 		delete(*(void**)holder);
 	}
-	internal unsafe static ATL.ee* AssignString(ATL.ee* target, sbyte* pszSrc)
+	internal unsafe static ATL.CStringA* AssignString(ATL.CStringA* target, sbyte* pszSrc)
 	{
 		int length = 0;
 		if (pszSrc != null)
@@ -477,7 +477,7 @@ internal partial class Module1
 				length++;
 			}
 		}
-		awj((ATL.ff*)target, pszSrc, length);
+		SetString((ATL.CSimpleStringA*)target, pszSrc, length);
 		return target;
 	}
 	internal unsafe static ATL.ag* InitNullPointer(ATL.ag* holder)
@@ -486,7 +486,7 @@ internal partial class Module1
 		return holder;
 	}
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool AllocateStrings(std.er* vector, uint _Capacity)
+	internal unsafe static bool AllocateStrings(std.vector_CStringA* vector, uint _Capacity)
 	{
 		*(int*)((byte*)vector + 12) = 0;
 		*(int*)((byte*)vector + 16) = 0;
@@ -496,26 +496,26 @@ internal partial class Module1
 			return false;
 		}
 		// 1073741823 is the largest count whose byte size (count * 4) fits in 32 bits. A larger
-		// capacity goes to awn.
+		// capacity goes to ThrowLengthError.
 		if (1073741823u < _Capacity)
 		{
-			awn();
+			ThrowLengthError();
 		}
-		ATL.ee* buffer = awp((std.gc*)((byte*)vector + 8), _Capacity);
-		*(ATL.ee**)((byte*)vector + 12) = buffer;
-		*(ATL.ee**)((byte*)vector + 16) = buffer;
-		*(ATL.ee**)((byte*)vector + 20) = (ATL.ee*)((byte*)buffer + _Capacity * 4);
+		ATL.CStringA* buffer = AllocateStringBlock((std.gc*)((byte*)vector + 8), _Capacity);
+		*(ATL.CStringA**)((byte*)vector + 12) = buffer;
+		*(ATL.CStringA**)((byte*)vector + 16) = buffer;
+		*(ATL.CStringA**)((byte*)vector + 20) = (ATL.CStringA*)((byte*)buffer + _Capacity * 4);
 		return true;
 	}
-	internal unsafe static void ReleaseStrings(std.er* vector)
+	internal unsafe static void ReleaseStrings(std.vector_CStringA* vector)
 	{
-		ATL.ee* first = *(ATL.ee**)((byte*)vector + 12);
+		ATL.CStringA* first = *(ATL.CStringA**)((byte*)vector + 12);
 		// Elements are destroyed before the block is freed. All three pointers are reset
 		// afterwards, so a second call does nothing.
 		if (first != null)
 		{
 			std._Nonscalar_ptr_iterator_tag tag = default;
-			awz(first, *(ATL.ee**)((byte*)vector + 16), (std.gc*)((byte*)vector + 8), tag);
+			DestroyStrings(first, *(ATL.CStringA**)((byte*)vector + 16), (std.gc*)((byte*)vector + 8), tag);
 			delete((void*)first);
 		}
 		*(int*)((byte*)vector + 12) = 0;
@@ -527,20 +527,20 @@ internal partial class Module1
 		*(int*)holder = 0;
 		return holder;
 	}
-	internal unsafe static void DestroyStringRange(std.er* vector, ATL.ee* _First, ATL.ee* _Last)
+	internal unsafe static void DestroyStringRange(std.vector_CStringA* vector, ATL.CStringA* _First, ATL.CStringA* _Last)
 	{
 		std._Nonscalar_ptr_iterator_tag tag = default;
-		awz(_First, _Last, (std.gc*)((byte*)vector + 8), tag);
+		DestroyStrings(_First, _Last, (std.gc*)((byte*)vector + 8), tag);
 	}
-	internal unsafe static void DeallocateStrings(std.gc* allocator, ATL.ee* _Ptr, uint count)
+	internal unsafe static void DeallocateStrings(std.gc* allocator, ATL.CStringA* _Ptr, uint count)
 	{
 		delete((void*)_Ptr);
 	}
-	internal unsafe static ATL.ee* CopyStringsBackward(ATL.ee* _First, ATL.ee* _Last, ATL.ee* _Dest)
+	internal unsafe static ATL.CStringA* CopyStringsBackward(ATL.CStringA* _First, ATL.CStringA* _Last, ATL.CStringA* _Dest)
 	{
 		// The result is _Dest moved back by the number of whole 4-byte elements in the range. For
 		// example, 3 elements move it back 12 bytes.
-		ATL.ee* result = (ATL.ee*)((byte*)_Dest - ((((byte*)_Last - (byte*)_First) >> 2) << 2));
+		ATL.CStringA* result = (ATL.CStringA*)((byte*)_Dest - ((((byte*)_Last - (byte*)_First) >> 2) << 2));
 		byte* source = (byte*)_Last;
 		// The loop copies from the last element down to the first, so a destination overlapping
 		// the range above the source is not overwritten before it is read.
@@ -550,13 +550,13 @@ internal partial class Module1
 			do
 			{
 				source -= 4;
-				avw((ATL.ff*)(source + offset), (ATL.ff*)source);
+				AssignString((ATL.CSimpleStringA*)(source + offset), (ATL.CSimpleStringA*)source);
 			}
 			while (source != (byte*)_First);
 		}
 		return result;
 	}
-	internal unsafe static void ConstructStringAt(std.gc* allocator, ATL.ee* _Ptr, ATL.ee* _Val)
+	internal unsafe static void ConstructStringAt(std.gc* allocator, ATL.CStringA* _Ptr, ATL.CStringA* _Val)
 	{
 		void* place = _Ptr;
 		bool constructed = false;
@@ -566,7 +566,7 @@ internal partial class Module1
 			{
 				// Same shared-buffer copy as CopyConstructString, placed into raw storage. A null
 				// slot is skipped but still counts as constructed.
-				ATL.CStringData* pStringData = awk((ATL.CStringData*)(*(byte**)_Val - 16));
+				ATL.CStringData* pStringData = CloneStringData((ATL.CStringData*)(*(byte**)_Val - 16));
 				*(byte**)_Ptr = (byte*)pStringData + 16;
 			}
 			constructed = true;
@@ -593,14 +593,14 @@ internal partial class Module1
 		case 80:
 			break;
 		case 12:
-			apr(-2147024882);
+			AtlThrow(-2147024882);
 			break;
 		case 22:
 		case 34:
-			apr(-2147024809);
+			AtlThrow(-2147024809);
 			break;
 		default:
-			apr(-2147467259);
+			AtlThrow(-2147467259);
 			break;
 		}
 	}
@@ -613,14 +613,14 @@ internal partial class Module1
 		case 80:
 			break;
 		case 12:
-			apr(-2147024882);
+			AtlThrow(-2147024882);
 			break;
 		case 22:
 		case 34:
-			apr(-2147024809);
+			AtlThrow(-2147024809);
 			break;
 		default:
-			apr(-2147467259);
+			AtlThrow(-2147467259);
 			break;
 		}
 	}
@@ -637,9 +637,9 @@ internal partial class Module1
 	}
 	internal static void ThrowOutOfMemory()
 	{
-		apr(-2147024882);
+		AtlThrow(-2147024882);
 	}
-	internal unsafe static void PrepareWrite(ATL.ff* str, int nLength)
+	internal unsafe static void PrepareWrite(ATL.CSimpleStringA* str, int nLength)
 	{
 		// The string header sits 16 bytes before the character pointer: data length at +4,
 		// allocated length at +8, reference count at +12.
@@ -655,7 +655,7 @@ internal partial class Module1
 		// even if it is large enough, so other holders keep their text.
 		if (*(int*)((byte*)pStringData + 12) > 1)
 		{
-			axm(str, nLength);
+			ForkString(str, nLength);
 			return;
 		}
 		int allocLength = *(int*)((byte*)pStringData + 8);
@@ -676,10 +676,10 @@ internal partial class Module1
 			{
 				newLength = nLength;
 			}
-			axo(str, newLength);
+			ReallocateString(str, newLength);
 		}
 	}
-	internal unsafe static sbyte* GetBuffer(ATL.ff* str, int nMinBufferLength)
+	internal unsafe static sbyte* GetBuffer(ATL.CSimpleStringA* str, int nMinBufferLength)
 	{
 		ATL.CStringData* pStringData = (ATL.CStringData*)(*(byte**)str - 16);
 		// The test is negative when the buffer is shared (more than one reference) or the
@@ -739,7 +739,7 @@ internal partial class Module1
 	}
 	internal unsafe static sbyte* GetErrorMessage(std.logic_error* error)
 	{
-		return cgr((std.dv*)((byte*)error + 12));
+		return GetStdStringText((std.dv*)((byte*)error + 12));
 	}
 	internal unsafe static char* GetBstr(ATL.CComBSTR* bstr)
 	{
@@ -748,7 +748,7 @@ internal partial class Module1
 	internal unsafe static ATL.CComBSTR* ConstructBstr(ATL.CComBSTR* bstr, sbyte* pSrc)
 	{
 		// A null source leaves a null BSTR. A failed conversion of a non-null source raises
-		// E_OUTOFMEMORY, and the code after the raise is reached only if apr returns.
+		// E_OUTOFMEMORY, and the code after the raise is reached only if AtlThrow returns.
 		if (pSrc != null)
 		{
 			char* text = A2WBSTR(pSrc, -1);
@@ -757,7 +757,7 @@ internal partial class Module1
 			{
 				return bstr;
 			}
-			apr(-2147024882);
+			AtlThrow(-2147024882);
 		}
 		*(int*)bstr = 0;
 		return bstr;
@@ -829,7 +829,7 @@ internal partial class Module1
 		*(char**)bstr = text;
 		if (text == null)
 		{
-			apr(-2147024882);
+			AtlThrow(-2147024882);
 		}
 		return bstr;
 	}

@@ -13,7 +13,7 @@ mono32() {
         *) echo "run.sh: no 32-bit Mono known beside $(dpkg --print-architecture)" >&2; return 1 ;;
     esac
     local dir=/opt/mono32-$arch
-    if [ ! -x "$dir/usr/bin/mono-sgen" ] || [ ! -d /usr/lib/mono/4.5 ]; then
+    if [ ! -x "$dir/usr/bin/mono-sgen" ] || [ ! -f /usr/lib/mono/4.5/mscorlib.dll ]; then
         # apt installs the 64-bit Mono with its class libraries but refuses the 32-bit runtime beside it,
         # so that is unpacked into a folder of its own.
         dpkg --add-architecture "$arch"

@@ -151,8 +151,6 @@ internal partial class Module1
             return -2147352566;
         }
 
-        string text = from == 0 ? "" : from == 4 ? ((float)number).ToString("R", CultureInfo.InvariantCulture)
-            : number.ToString("R", CultureInfo.InvariantCulture);
         VariantClear(pvargDest);
         byte* result = (byte*)pvargDest + 8;
         switch (vt)
@@ -171,6 +169,8 @@ internal partial class Module1
                 *(short*)result = (short)(number != 0d ? -1 : 0);
                 break;
             case 8:
+                string text = from == 0 ? "" : from == 4 ? ((float)number).ToString("R", CultureInfo.InvariantCulture)
+                    : number.ToString("R", CultureInfo.InvariantCulture);
                 fixed (char* chars = text)
                 {
                     *(char**)result = SysAllocString(chars);

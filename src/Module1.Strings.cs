@@ -72,12 +72,11 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void SetString(ATL.CSimpleStringA* str, sbyte* pszSrc, int nLength)
     {
-        // A source inside the string's text keeps its offset when GetBuffer moves the text to a new block.
-        long offset = (byte*)pszSrc - *(byte**)str;
-        bool inside = offset >= 0 && offset <= *(int*)(*(byte**)str - 12);
+        // A source inside the string's own text stays where it is: a shared block that GetBuffer leaves
+        // is kept by its other holders, and a sole owner's block already holds the whole source, so it
+        // is not moved. The copy may overlap.
         sbyte* buffer = GetBuffer(str, nLength);
-        MoveMemoryChecked(buffer, (uint)*(int*)((byte*)buffer - 8), inside ? buffer + offset : pszSrc,
-            (uint)nLength);
+        MoveMemoryChecked(buffer, (uint)*(int*)((byte*)buffer - 8), pszSrc, (uint)nLength);
         SetStringLength(str, nLength);
     }
 

@@ -57,7 +57,7 @@ internal partial class Module1
     /// <summary>
     /// Doubles the edge array's capacity, from 8 for an empty one, keeping its edges.
     /// </summary>
-    internal static unsafe void GrowEdgeArray(fz* edges)
+    internal static unsafe void GrowEdgeArray(EdgeArray* edges)
     {
         int capacity = *(int*)((byte*)edges + 4) == 0 ? 8 : *(int*)((byte*)edges + 4) * 2;
         byte* buffer = (byte*)malloc((uint)capacity * 24u);

@@ -109,8 +109,8 @@ internal partial class Module1
         ForkString(str, nLength);
     }
 
-    internal static unsafe void DestroyStrings(ATL.CStringA* _First, ATL.CStringA* _Last, std.gc* allocator,
-        std._Nonscalar_ptr_iterator_tag tag)
+    internal static unsafe void DestroyStrings(ATL.CStringA* _First, ATL.CStringA* _Last,
+        std.allocator_CStringA* allocator, std._Nonscalar_ptr_iterator_tag tag)
     {
         for (; _First != _Last; _First = (ATL.CStringA*)((byte*)_First + 4))
         {
@@ -118,12 +118,12 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe ATL.CStringA* AllocateStringBlock(std.gc* allocator, uint count)
+    internal static unsafe ATL.CStringA* AllocateStringBlock(std.allocator_CStringA* allocator, uint count)
     {
         return (ATL.CStringA*)AllocateUInts((std.allocator_uint*)allocator, count);
     }
 
-    internal static unsafe sbyte* GetStdStringText(std.dv* str)
+    internal static unsafe sbyte* GetStdStringText(std.basic_string_char* str)
     {
         // The text sits inline at +4 while the capacity at +24 is under 16; beyond that +4 points to it.
         return *(uint*)((byte*)str + 24) < 16u ? (sbyte*)str + 4 : *(sbyte**)((byte*)str + 4);

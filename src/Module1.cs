@@ -49,13 +49,13 @@ internal partial class Module1
 		nDoAutoFacet = (int)isChecked;
 		return 0;
 	}
-	internal unsafe static IRsNode* GetNode(ATL.al* holder)
+	internal unsafe static IRsNode* GetNode(ATL.CComPtrBase_IRsNode* holder)
 	{
 		return *(IRsNode**)holder;
 	}
-	internal unsafe static ATL.am* AccessNode(ATL.al* holder)
+	internal unsafe static ATL.NoAddRefRelease_IRsNode* AccessNode(ATL.CComPtrBase_IRsNode* holder)
 	{
-		return *(ATL.am**)holder;
+		return *(ATL.NoAddRefRelease_IRsNode**)holder;
 	}
 	internal unsafe static ATL.ae* InitNullPointer(ATL.ae* holder)
 	{
@@ -212,20 +212,20 @@ internal partial class Module1
 		*(int*)holder = 0;
 		return holder;
 	}
-	internal unsafe static IRpKernel** GetKernelAddress(ATL.aj* holder)
+	internal unsafe static IRpKernel** GetKernelAddress(ATL.CComPtrBase_IRpKernel* holder)
 	{
 		return (IRpKernel**)holder;
 	}
-	internal unsafe static ATL.ak* AccessKernel(ATL.aj* holder)
+	internal unsafe static ATL.NoAddRefRelease_IRpKernel* AccessKernel(ATL.CComPtrBase_IRpKernel* holder)
 	{
-		return *(ATL.ak**)holder;
+		return *(ATL.NoAddRefRelease_IRpKernel**)holder;
 	}
 	internal unsafe static ATL.x* InitNullPointer(ATL.x* holder)
 	{
 		*(int*)holder = 0;
 		return holder;
 	}
-	internal unsafe static IRsNode** GetNodeAddress(ATL.al* holder)
+	internal unsafe static IRsNode** GetNodeAddress(ATL.CComPtrBase_IRsNode* holder)
 	{
 		return (IRsNode**)holder;
 	}
@@ -238,37 +238,37 @@ internal partial class Module1
 	{
 		return *(int*)holder == 0;
 	}
-	internal unsafe static ed* InitIndexArray(ed* array)
+	internal unsafe static IndexArray* InitIndexArray(IndexArray* array)
 	{
 		*(int*)((byte*)array + 4) = 0;
 		*(int*)((byte*)array + 8) = 0;
 		*(int*)array = 0;
 		return array;
 	}
-	internal unsafe static void FreeIndexArray(ed* array)
+	internal unsafe static void FreeIndexArray(IndexArray* array)
 	{
 		free(*(void**)array);
 	}
-	internal unsafe static void ClearIndexArray(ed* array)
+	internal unsafe static void ClearIndexArray(IndexArray* array)
 	{
 		*(int*)((byte*)array + 8) = 0;
 	}
-	internal unsafe static uint GetIndexCount(ed* array)
+	internal unsafe static uint GetIndexCount(IndexArray* array)
 	{
 		return (uint)(*(int*)((byte*)array + 8));
 	}
-	internal unsafe static uint* GetIndexAt(ed* array, uint index)
+	internal unsafe static uint* GetIndexAt(IndexArray* array, uint index)
 	{
 		// There is no bounds check. The index must be below GetIndexCount.
 		return (uint*)(*(byte**)array + index * 4u);
 	}
-	internal unsafe static IRsBaseNode* GetBaseNode(ATL.ao* holder)
+	internal unsafe static IRsBaseNode* GetBaseNode(ATL.CComPtrBase_IRsBaseNode* holder)
 	{
 		return *(IRsBaseNode**)holder;
 	}
-	internal unsafe static ATL.fm* AccessBaseNode(ATL.ao* holder)
+	internal unsafe static ATL.NoAddRefRelease_IRsBaseNode* AccessBaseNode(ATL.CComPtrBase_IRsBaseNode* holder)
 	{
-		return *(ATL.fm**)holder;
+		return *(ATL.NoAddRefRelease_IRsBaseNode**)holder;
 	}
 	internal unsafe static ATL.ef* InitNullPointer(ATL.ef* holder)
 	{
@@ -309,7 +309,7 @@ internal partial class Module1
 		*(int*)holder = 0;
 		return holder;
 	}
-	internal unsafe static IRnEncapsulator* GetEncapsulator(ATL.an* holder)
+	internal unsafe static IRnEncapsulator* GetEncapsulator(ATL.CComPtrBase_IRnEncapsulator* holder)
 	{
 		return *(IRnEncapsulator**)holder;
 	}
@@ -329,15 +329,15 @@ internal partial class Module1
 		}
 		return (ATL.CStringA*)(*(byte**)((byte*)vector + 12) + _Pos * 4u);
 	}
-	internal unsafe static IRdMesh* GetMesh(ATL.fo* holder)
+	internal unsafe static IRdMesh* GetMesh(ATL.CComPtrBase_IRdMesh* holder)
 	{
 		return *(IRdMesh**)holder;
 	}
-	internal unsafe static ATL.fp* AccessMesh(ATL.fo* holder)
+	internal unsafe static ATL.NoAddRefRelease_IRdMesh* AccessMesh(ATL.CComPtrBase_IRdMesh* holder)
 	{
-		return *(ATL.fp**)holder;
+		return *(ATL.NoAddRefRelease_IRdMesh**)holder;
 	}
-	internal unsafe static IRdMatrixf* GetMatrix(ATL.fq* holder)
+	internal unsafe static IRdMatrixf* GetMatrix(ATL.CComPtrBase_IRdMatrixf* holder)
 	{
 		return *(IRdMatrixf**)holder;
 	}
@@ -346,77 +346,77 @@ internal partial class Module1
 		*(int*)holder = 0;
 		return holder;
 	}
-	internal unsafe static IRfMeshSet** GetMeshSetAddress(ATL.fr* holder)
+	internal unsafe static IRfMeshSet** GetMeshSetAddress(ATL.CComPtrBase_IRfMeshSet* holder)
 	{
 		return (IRfMeshSet**)holder;
 	}
-	internal unsafe static ATL.fs* AccessMeshSet(ATL.fr* holder)
+	internal unsafe static ATL.NoAddRefRelease_IRfMeshSet* AccessMeshSet(ATL.CComPtrBase_IRfMeshSet* holder)
 	{
-		return *(ATL.fs**)holder;
+		return *(ATL.NoAddRefRelease_IRfMeshSet**)holder;
 	}
 	internal unsafe static ATL.ez* InitNullPointer(ATL.ez* holder)
 	{
 		*(int*)holder = 0;
 		return holder;
 	}
-	internal unsafe static IRfMaterialListSet* GetMaterialListSet(ATL.ft* holder)
+	internal unsafe static IRfMaterialListSet* GetMaterialListSet(ATL.CComPtrBase_IRfMaterialListSet* holder)
 	{
 		return *(IRfMaterialListSet**)holder;
 	}
-	internal unsafe static IRfMaterialListSet** GetMaterialListSetAddress(ATL.ft* holder)
+	internal unsafe static IRfMaterialListSet** GetMaterialListSetAddress(ATL.CComPtrBase_IRfMaterialListSet* holder)
 	{
 		return (IRfMaterialListSet**)holder;
 	}
-	internal unsafe static ATL.fu* AccessMaterialListSet(ATL.ft* holder)
+	internal unsafe static ATL.NoAddRefRelease_IRfMaterialListSet* AccessMaterialListSet(ATL.CComPtrBase_IRfMaterialListSet* holder)
 	{
-		return *(ATL.fu**)holder;
+		return *(ATL.NoAddRefRelease_IRfMaterialListSet**)holder;
 	}
 	internal unsafe static ATL.fa* InitNullPointer(ATL.fa* holder)
 	{
 		*(int*)holder = 0;
 		return holder;
 	}
-	internal unsafe static IRdTriangleNeighboursStream* GetNeighboursStream(ATL.fv* holder)
+	internal unsafe static IRdTriangleNeighboursStream* GetNeighboursStream(ATL.CComPtrBase_IRdTriangleNeighboursStream* holder)
 	{
 		return *(IRdTriangleNeighboursStream**)holder;
 	}
-	internal unsafe static IRdTriangleNeighboursStream** GetNeighboursStreamAddress(ATL.fv* holder)
+	internal unsafe static IRdTriangleNeighboursStream** GetNeighboursStreamAddress(ATL.CComPtrBase_IRdTriangleNeighboursStream* holder)
 	{
 		return (IRdTriangleNeighboursStream**)holder;
 	}
-	internal unsafe static ATL.fw* AccessNeighboursStream(ATL.fv* holder)
+	internal unsafe static ATL.NoAddRefRelease_IRdTriangleNeighboursStream* AccessNeighboursStream(ATL.CComPtrBase_IRdTriangleNeighboursStream* holder)
 	{
-		return *(ATL.fw**)holder;
+		return *(ATL.NoAddRefRelease_IRdTriangleNeighboursStream**)holder;
 	}
 	internal unsafe static ATL.fc* InitNullPointer(ATL.fc* holder)
 	{
 		*(int*)holder = 0;
 		return holder;
 	}
-	internal unsafe static IRsGenStream* GetGenStream(ATL.fx* holder)
+	internal unsafe static IRsGenStream* GetGenStream(ATL.CComPtrBase_IRsGenStream* holder)
 	{
 		return *(IRsGenStream**)holder;
 	}
-	internal unsafe static IRsGenStream** GetGenStreamAddress(ATL.fx* holder)
+	internal unsafe static IRsGenStream** GetGenStreamAddress(ATL.CComPtrBase_IRsGenStream* holder)
 	{
 		return (IRsGenStream**)holder;
 	}
-	internal unsafe static ATL.fy* AccessGenStream(ATL.fx* holder)
+	internal unsafe static ATL.NoAddRefRelease_IRsGenStream* AccessGenStream(ATL.CComPtrBase_IRsGenStream* holder)
 	{
-		return *(ATL.fy**)holder;
+		return *(ATL.NoAddRefRelease_IRsGenStream**)holder;
 	}
-	internal unsafe static fz* InitEdgeArray(fz* edges)
+	internal unsafe static EdgeArray* InitEdgeArray(EdgeArray* edges)
 	{
 		*(int*)((byte*)edges + 4) = 0;
 		*(int*)((byte*)edges + 8) = 0;
 		*(int*)edges = 0;
 		return edges;
 	}
-	internal unsafe static void FreeEdgeArray(fz* edges)
+	internal unsafe static void FreeEdgeArray(EdgeArray* edges)
 	{
 		free(*(void**)edges);
 	}
-	internal unsafe static RtEdge* AddEdge(fz* edges)
+	internal unsafe static RtEdge* AddEdge(EdgeArray* edges)
 	{
 		// The array is grown only when count (+8) equals capacity (+4). The count is then
 		// incremented, and the pointer to the new last 24-byte slot is returned. The slot is not
@@ -430,35 +430,35 @@ internal partial class Module1
 		// For example, after the increment count is 3, so the slot starts at byte 48.
 		return (RtEdge*)(*(byte**)edges + count * 24u - 24);
 	}
-	internal unsafe static void ClearEdgeArray(fz* edges)
+	internal unsafe static void ClearEdgeArray(EdgeArray* edges)
 	{
 		*(int*)((byte*)edges + 8) = 0;
 	}
-	internal unsafe static RtEdge* GetEdgeAt(fz* edges, uint index)
+	internal unsafe static RtEdge* GetEdgeAt(EdgeArray* edges, uint index)
 	{
 		// There is no bounds check. Each edge occupies 24 bytes.
 		return (RtEdge*)(*(byte**)edges + index * 24u);
 	}
-	internal unsafe static ga* InitEdgePointerArray(ga* array)
+	internal unsafe static EdgePointerArray* InitEdgePointerArray(EdgePointerArray* array)
 	{
 		*(int*)((byte*)array + 4) = 0;
 		*(int*)((byte*)array + 8) = 0;
 		*(int*)array = 0;
 		return array;
 	}
-	internal unsafe static void FreeEdgePointerArray(ga* array)
+	internal unsafe static void FreeEdgePointerArray(EdgePointerArray* array)
 	{
 		free(*(void**)array);
 	}
-	internal unsafe static void ClearEdgePointerArray(ga* array)
+	internal unsafe static void ClearEdgePointerArray(EdgePointerArray* array)
 	{
 		*(int*)((byte*)array + 8) = 0;
 	}
-	internal unsafe static uint GetEdgePointerCount(ga* array)
+	internal unsafe static uint GetEdgePointerCount(EdgePointerArray* array)
 	{
 		return (uint)(*(int*)((byte*)array + 8));
 	}
-	internal unsafe static RtEdge** GetEdgePointerAt(ga* array, uint index)
+	internal unsafe static RtEdge** GetEdgePointerAt(EdgePointerArray* array, uint index)
 	{
 		// There is no bounds check. Each entry is one 4-byte pointer.
 		return (RtEdge**)(*(byte**)array + index * 4u);
@@ -501,7 +501,7 @@ internal partial class Module1
 		{
 			ThrowLengthError();
 		}
-		ATL.CStringA* buffer = AllocateStringBlock((std.gc*)((byte*)vector + 8), _Capacity);
+		ATL.CStringA* buffer = AllocateStringBlock((std.allocator_CStringA*)((byte*)vector + 8), _Capacity);
 		*(ATL.CStringA**)((byte*)vector + 12) = buffer;
 		*(ATL.CStringA**)((byte*)vector + 16) = buffer;
 		*(ATL.CStringA**)((byte*)vector + 20) = (ATL.CStringA*)((byte*)buffer + _Capacity * 4);
@@ -515,7 +515,7 @@ internal partial class Module1
 		if (first != null)
 		{
 			std._Nonscalar_ptr_iterator_tag tag = default;
-			DestroyStrings(first, *(ATL.CStringA**)((byte*)vector + 16), (std.gc*)((byte*)vector + 8), tag);
+			DestroyStrings(first, *(ATL.CStringA**)((byte*)vector + 16), (std.allocator_CStringA*)((byte*)vector + 8), tag);
 			delete((void*)first);
 		}
 		*(int*)((byte*)vector + 12) = 0;
@@ -530,9 +530,9 @@ internal partial class Module1
 	internal unsafe static void DestroyStringRange(std.vector_CStringA* vector, ATL.CStringA* _First, ATL.CStringA* _Last)
 	{
 		std._Nonscalar_ptr_iterator_tag tag = default;
-		DestroyStrings(_First, _Last, (std.gc*)((byte*)vector + 8), tag);
+		DestroyStrings(_First, _Last, (std.allocator_CStringA*)((byte*)vector + 8), tag);
 	}
-	internal unsafe static void DeallocateStrings(std.gc* allocator, ATL.CStringA* _Ptr, uint count)
+	internal unsafe static void DeallocateStrings(std.allocator_CStringA* allocator, ATL.CStringA* _Ptr, uint count)
 	{
 		delete((void*)_Ptr);
 	}
@@ -556,7 +556,7 @@ internal partial class Module1
 		}
 		return result;
 	}
-	internal unsafe static void ConstructStringAt(std.gc* allocator, ATL.CStringA* _Ptr, ATL.CStringA* _Val)
+	internal unsafe static void ConstructStringAt(std.allocator_CStringA* allocator, ATL.CStringA* _Ptr, ATL.CStringA* _Val)
 	{
 		void* place = _Ptr;
 		bool constructed = false;
@@ -739,7 +739,7 @@ internal partial class Module1
 	}
 	internal unsafe static sbyte* GetErrorMessage(std.logic_error* error)
 	{
-		return GetStdStringText((std.dv*)((byte*)error + 12));
+		return GetStdStringText((std.basic_string_char*)((byte*)error + 12));
 	}
 	internal unsafe static char* GetBstr(ATL.CComBSTR* bstr)
 	{
@@ -808,13 +808,13 @@ internal partial class Module1
 		*(int*)holder = 0;
 		return holder;
 	}
-	internal unsafe static IRnEncapsulator** GetEncapsulatorAddress(ATL.an* holder)
+	internal unsafe static IRnEncapsulator** GetEncapsulatorAddress(ATL.CComPtrBase_IRnEncapsulator* holder)
 	{
 		return (IRnEncapsulator**)holder;
 	}
-	internal unsafe static ATL.ha* AccessEncapsulator(ATL.an* holder)
+	internal unsafe static ATL.NoAddRefRelease_IRnEncapsulator* AccessEncapsulator(ATL.CComPtrBase_IRnEncapsulator* holder)
 	{
-		return *(ATL.ha**)holder;
+		return *(ATL.NoAddRefRelease_IRnEncapsulator**)holder;
 	}
 	internal unsafe static ATL.CComBSTR* ConstructBstr(ATL.CComBSTR* bstr, char* pSrc)
 	{

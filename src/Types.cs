@@ -40,29 +40,43 @@ namespace ATL
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct CComPtr_IRpMeshModifiers { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct CComPtr_IRsBaseNode { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct CComPtrBase_IRdColor { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct CComPtrBase_IRdMatrixf { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct CComPtrBase_IRdMesh { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct CComPtrBase_IRdTriangleNeighboursStream { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct CComPtrBase_IRfEncapsulatorSet { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct CComPtrBase_IRfFileIOHelper { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct CComPtrBase_IRfKernelSet { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct CComPtrBase_IRfMaterialListSet { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct CComPtrBase_IRfMeshSet { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct CComPtrBase_IRfTriangulatorSet { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct CComPtrBase_IRnEncapsulator { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct CComPtrBase_IRpFileIOPck { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct CComPtrBase_IRpKernel { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct CComPtrBase_IRpMeshModifiers { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct CComPtrBase_IRsBaseNode { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct CComPtrBase_IRsConnector { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct CComPtrBase_IRsGenStream { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct CComPtrBase_IRsNode { }
     internal struct NoAddRefRelease_IRdColor { }
+    internal struct NoAddRefRelease_IRdMesh { }
+    internal struct NoAddRefRelease_IRdTriangleNeighboursStream { }
     internal struct NoAddRefRelease_IRfEncapsulatorSet { }
     internal struct NoAddRefRelease_IRfFileIOHelper { }
     internal struct NoAddRefRelease_IRfKernelSet { }
+    internal struct NoAddRefRelease_IRfMaterialListSet { }
+    internal struct NoAddRefRelease_IRfMeshSet { }
     internal struct NoAddRefRelease_IRfTriangulatorSet { }
+    internal struct NoAddRefRelease_IRnEncapsulator { }
     internal struct NoAddRefRelease_IRpFileIOPck { }
+    internal struct NoAddRefRelease_IRpKernel { }
     internal struct NoAddRefRelease_IRpMeshModifiers { }
+    internal struct NoAddRefRelease_IRsBaseNode { }
+    internal struct NoAddRefRelease_IRsGenStream { }
+    internal struct NoAddRefRelease_IRsNode { }
+    // Holders of an interface that nothing here names.
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ad { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ae { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ag { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct aj { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ak { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct al { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct am { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct an { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ao { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct cq { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ef { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct eh { }
@@ -78,19 +92,6 @@ namespace ATL
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct fd { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct fk { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct fl { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct fm { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct fo { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct fp { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct fq { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct fr { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct fs { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ft { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct fu { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct fv { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct fw { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct fx { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct fy { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ha { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct x { }
 }
 
@@ -107,14 +108,13 @@ namespace std
     // The vector's tag at +0 and the element pointer at +4.
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct vector_CStringA_iterator { }
     internal struct allocator_CComBSTR { }
+    internal struct allocator_CStringA { }
     internal struct allocator_RtTriangulatorSetTriangle { }
     internal struct allocator_int { }
     internal struct allocator_tagRtPoint { }
     internal struct allocator_tagRtPoint2f { }
     internal struct allocator_tagRtUVcoord { }
     internal struct allocator_uint { }
-    // The allocator of CStringA.
-    internal struct gc { }
     // Buffers, and gd, hold one pointer to their storage.
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct buffer_CComBSTR { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct buffer_FileData { }
@@ -129,10 +129,10 @@ namespace std
     internal struct forward_iterator_tag { }
     internal struct _Nonscalar_ptr_iterator_tag { }
     internal struct _Range_checked_iterator_tag { }
-    // Its message, a std::string (dv), at +12.
+    // Its message, a std::string, at +12.
     [StructLayout(LayoutKind.Sequential, Size = 40)] internal struct logic_error { }
     // Text inline at +4 while the capacity at +24 is under 16, else a pointer to it at +4; length at +20.
-    [StructLayout(LayoutKind.Sequential, Size = 28)] internal struct dv { }
+    [StructLayout(LayoutKind.Sequential, Size = 28)] internal struct basic_string_char { }
 }
 
 // Windows and OLE.
@@ -173,9 +173,9 @@ internal struct tagRtUVcoord { }
 [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct RtTriangulatorSetTriangle { }
 [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct RtEdge { }
 // Index, edge and edge-pointer arrays: buffer +0, capacity +4, count +8.
-[StructLayout(LayoutKind.Sequential, Size = 12)] internal struct ed { }
-[StructLayout(LayoutKind.Sequential, Size = 12)] internal struct fz { }
-[StructLayout(LayoutKind.Sequential, Size = 12)] internal struct ga { }
+[StructLayout(LayoutKind.Sequential, Size = 12)] internal struct IndexArray { }
+[StructLayout(LayoutKind.Sequential, Size = 12)] internal struct EdgeArray { }
+[StructLayout(LayoutKind.Sequential, Size = 12)] internal struct EdgePointerArray { }
 // The import options dialog: window handle +4; groups +32, materials +36, auto facet +40, Daz import +44.
 [StructLayout(LayoutKind.Sequential, Size = 48)] internal struct Catldlg { }
 // The export options dialog: window handle +4; alpha +32, selected animation +36, UV scale/offset +40.

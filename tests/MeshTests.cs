@@ -85,7 +85,7 @@ public unsafe class MeshTests
     [Fact]
     public void EdgesAddedPastTheCapacityKeepTheirContents()
     {
-        fz edges;
+        EdgeArray edges;
         Module1.InitEdgeArray(&edges);
         for (int i = 0; i < 20; i++)
         {

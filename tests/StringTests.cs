@@ -83,7 +83,7 @@ public unsafe class StringTests
     {
         var vector = (std.vector_CStringA*)Module1.malloc(24u);
         Assert.True(Module1.AllocateStrings(vector, 4u));
-        var allocator = (std.gc*)((byte*)vector + 8);
+        var allocator = (std.allocator_CStringA*)((byte*)vector + 8);
         var first = *(ATL.CStringA**)((byte*)vector + 12);
         string[] texts = { "zero", "one", "two", "three" };
         for (int i = 0; i < 4; i++)

@@ -54,7 +54,7 @@ internal static unsafe class Program
         CRcCvrtToRsObj convert;
         byte handled = 0, undoable = 0;
         int hr = Module1.ConvertHandleConnectorEvent(&convert, default, &handled);
-        Module1.CvrtToRsObj_IsUndoable(&convert, &undoable);
+        Module1.ConvertIsUndoable(&convert, &undoable);
         Console.WriteLine($"conversion command: HandleConnectorEvent=0x{hr:X8} IsUndoable={undoable}");
 
         // The triangle (0,0,0) (1,0,0) (0,1,1): its normal is the cross product of two of its edges.

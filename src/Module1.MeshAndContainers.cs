@@ -92,7 +92,7 @@ internal partial class Module1
         VectorTrianglePushBack(triangles, target);
     }
 
-    internal static unsafe int CvrtToRsObj_IsUndoable(CRcCvrtToRsObj* self, byte* isUndoable)
+    internal static unsafe int ConvertIsUndoable(CRcCvrtToRsObj* self, byte* isUndoable)
     {
         *isUndoable = 1;
         return 0;
@@ -857,58 +857,58 @@ internal partial class Module1
     /// <summary>
     /// These dialog command callbacks all report success (0) and perform no action.
     /// </summary>
-    internal static unsafe int modGbl_CRcLoadOBJDlgCmd_OnActionsFrameTimerDispatch(
+    internal static unsafe int LoadDialogHandleConnectorData(
         CRcLoadOBJDlgCmd* self, _GUID con_id,
         IRsDataCache* pDataCache, tagVARIANT* pVtData, byte* pHandled)
     {
         return 0;
     }
 
-    internal static unsafe int modGbl_CRcLoadOBJDlgCmd_BuildMatStyleFromCurrentCmd(CRcLoadOBJDlgCmd* self,
+    internal static unsafe int LoadDialogQueryConnectorData(CRcLoadOBJDlgCmd* self,
         _GUID con_id, IRsDataCache* pDataCache,
         tagVARIANT* pvtData, byte* pHandled)
     {
         return 0;
     }
 
-    internal static unsafe int modGbl_CRcLoadOBJDlgCmd_OnPopupEditorDispatch(CRcLoadOBJDlgCmd* self, _GUID con_id,
+    internal static unsafe int LoadDialogHandleConnectorValue(CRcLoadOBJDlgCmd* self, _GUID con_id,
         tagVARIANT* pVtData, byte* pHandled)
     {
         return 0;
     }
 
-    internal static unsafe int modGbl_CRcLoadOBJDlgCmd_AppendSharedMatStyleToCmd(CRcLoadOBJDlgCmd* self, _GUID con_id,
+    internal static unsafe int LoadDialogHandleConnectorEvent(CRcLoadOBJDlgCmd* self, _GUID con_id,
         byte* pHandled)
     {
         return 0;
     }
 
-    internal static unsafe int modGbl_CRcLoadOBJDlgCmd_GetColorDetailPtr(CRcLoadOBJDlgCmd* self)
+    internal static unsafe int LoadDialogReservedA(CRcLoadOBJDlgCmd* self)
     {
         return 0;
     }
 
-    internal static unsafe int modGbl_CRcLoadOBJDlgCmd_UpdateDynamicImageForColor(CRcLoadOBJDlgCmd* self)
+    internal static unsafe int LoadDialogReservedB(CRcLoadOBJDlgCmd* self)
     {
         return 0;
     }
 
-    internal static unsafe int modGbl_CRcLoadOBJDlgCmd_RemoveColorDetail(CRcLoadOBJDlgCmd* self)
+    internal static unsafe int LoadDialogReservedC(CRcLoadOBJDlgCmd* self)
     {
         return 0;
     }
 
-    internal static unsafe int modGbl_CRcLoadOBJDlgCmd_CloneColorDetail(CRcLoadOBJDlgCmd* self)
+    internal static unsafe int LoadDialogReservedD(CRcLoadOBJDlgCmd* self)
     {
         return 0;
     }
 
-    internal static unsafe int modGbl_CRcLoadOBJDlgCmd_AssignColorDetailColor(CRcLoadOBJDlgCmd* self)
+    internal static unsafe int LoadDialogReservedE(CRcLoadOBJDlgCmd* self)
     {
         return 0;
     }
 
-    internal static unsafe int modGbl_CRcLoadOBJDlgCmd_IsUndoable(CRcLoadOBJDlgCmd* self,
+    internal static unsafe int LoadDialogIsUndoable(CRcLoadOBJDlgCmd* self,
         byte* isUndoable)
     {
         *isUndoable = 0;

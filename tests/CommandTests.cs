@@ -12,9 +12,9 @@ public unsafe class CommandTests
         Assert.Equal(1, flag);
         Module1.ToolbarIsUndoable(null, &flag);
         Assert.Equal(0, flag);
-        Module1.CvrtToRsObj_IsUndoable(null, &flag);
+        Module1.ConvertIsUndoable(null, &flag);
         Assert.Equal(1, flag);
-        Module1.modGbl_CRcLoadOBJDlgCmd_IsUndoable(null, &flag);
+        Module1.LoadDialogIsUndoable(null, &flag);
         Assert.Equal(0, flag);
         Assert.Equal(0, Module1.ExportHandleConnectorEvent(null, default, &handled));
         Assert.Equal(0, Module1.ConvertHandleConnectorValue(null, default, null, &handled));

@@ -16,22 +16,22 @@ internal partial class Module1
     /// </summary>
     static Module1()
     {
-        RegisterCleanupA();
-        RegisterCleanupB();
+        RegisterImportCleanup();
+        RegisterExportCleanup();
     }
 
     /// <summary>
     /// The import part's exit handler. The module holds no object of that part for it to tear down, so
     /// it does nothing.
     /// </summary>
-    internal static void apc()
+    internal static void ImportCleanup()
     {
     }
 
     /// <summary>
     /// The export part's exit handler, which likewise has nothing to tear down.
     /// </summary>
-    internal static void apu()
+    internal static void ExportCleanup()
     {
     }
 

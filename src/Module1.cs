@@ -8,10 +8,10 @@ internal partial class Module1
 	{
 		return 0;
 	}
-	internal unsafe static void RegisterCleanupA()
+	internal unsafe static void RegisterImportCleanup()
 	{
 		// The handler runs at module exit through the managed atexit list.
-		_atexit_m((delegate*<void>)(&apc));
+		_atexit_m((delegate*<void>)(&ImportCleanup));
 	}
 	internal unsafe static void SetImportProgress(Catldlg* dialog, int Percent)
 	{
@@ -75,9 +75,9 @@ internal partial class Module1
 	{
 		return null;
 	}
-	internal unsafe static void RegisterCleanupB()
+	internal unsafe static void RegisterExportCleanup()
 	{
-		_atexit_m((delegate*<void>)(&apu));
+		_atexit_m((delegate*<void>)(&ExportCleanup));
 	}
 	internal unsafe static void SetExportProgress(CatlOBJExportdlg* dialog, int Percent)
 	{

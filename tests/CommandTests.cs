@@ -67,7 +67,7 @@ public unsafe class CommandTests
     [Fact]
     public void LoadingTheModuleRegistersBothExitHandlers()
     {
-        Assert.Contains((IntPtr)(delegate*<void>)&Module1.apc, Module1.exitHandlers);
-        Assert.Contains((IntPtr)(delegate*<void>)&Module1.apu, Module1.exitHandlers);
+        Assert.Contains((IntPtr)(delegate*<void>)&Module1.ImportCleanup, Module1.exitHandlers);
+        Assert.Contains((IntPtr)(delegate*<void>)&Module1.ExportCleanup, Module1.exitHandlers);
     }
 }

@@ -279,7 +279,7 @@ internal partial class Module1
         }
 
         // Each CComBSTR element is a single 4-byte pointer.
-        return (ATL.CComBSTR*)(nint)((int)(_Pos * 4u) + *(int*)((nint)vector + 12));
+        return *(ATL.CComBSTR**)((nint)vector + 12) + _Pos;
     }
 
     internal static unsafe ATL.CComPtr_IRfKernelSet* InitKernelSetPtr(ATL.CComPtr_IRfKernelSet* ptr)
@@ -485,7 +485,7 @@ internal partial class Module1
             current++;
         }
 
-        return (sbyte*)((nint)_Ptr + (int)_Count);
+        return _Ptr + _Count;
     }
 
     internal static unsafe void FreeCharBuffer(std.buffer_char* buffer)
@@ -506,7 +506,7 @@ internal partial class Module1
                 SysFreeString(*(char**)current);
             }
 
-            delete(*(void**)((nint)vector + 12));
+            delete(first);
         }
 
         *(int*)((nint)vector + 12) = 0;
@@ -578,7 +578,7 @@ internal partial class Module1
 
     internal static unsafe uint* CopyUInts(std.vector_uint* vector, uint* _First, uint* _Last, uint* _Ptr)
     {
-        uint count = (uint)(int)(((nint)_Last - (nint)_First) >> 2);
+        uint count = (uint)(((nint)_Last - (nint)_First) >> 2);
         int byteCount = (int)count * 4;
         nint end = byteCount + (nint)_Ptr;
         if (count > 0u)
@@ -607,7 +607,7 @@ internal partial class Module1
 
     internal static unsafe int* CopyInts(std.vector_int* vector, int* _First, int* _Last, int* _Ptr)
     {
-        uint count = (uint)(int)(((nint)_Last - (nint)_First) >> 2);
+        uint count = (uint)(((nint)_Last - (nint)_First) >> 2);
         int byteCount = (int)count * 4;
         nint end = byteCount + (nint)_Ptr;
         if (count > 0u)

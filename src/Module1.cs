@@ -11,7 +11,7 @@ internal partial class Module1
 	internal unsafe static void RegisterImportCleanup()
 	{
 		// The handler runs at module exit through the managed atexit list.
-		_atexit_m((delegate*<void>)(&ImportCleanup));
+		_atexit_m(&ImportCleanup);
 	}
 	internal unsafe static void SetImportProgress(Catldlg* dialog, int Percent)
 	{
@@ -77,7 +77,7 @@ internal partial class Module1
 	}
 	internal unsafe static void RegisterExportCleanup()
 	{
-		_atexit_m((delegate*<void>)(&ExportCleanup));
+		_atexit_m(&ExportCleanup);
 	}
 	internal unsafe static void SetExportProgress(CatlOBJExportdlg* dialog, int Percent)
 	{
@@ -145,7 +145,7 @@ internal partial class Module1
 	}
 	internal unsafe static int ExportIsUndoable(CRcOBJExport* self, byte* isUndoable)
 	{
-		*(sbyte*)isUndoable = 1;
+		*isUndoable = 1;
 		return 0;
 	}
 	internal unsafe static int ExportReleaseFromInterface(CRcOBJExport* self)
@@ -514,9 +514,8 @@ internal partial class Module1
 		// afterwards, so a second call does nothing.
 		if (first != null)
 		{
-			std._Nonscalar_ptr_iterator_tag tag = default;
-			DestroyStrings(first, *(ATL.CStringA**)((byte*)vector + 16), (std.allocator_CStringA*)((byte*)vector + 8), tag);
-			delete((void*)first);
+			DestroyStrings(first, *(ATL.CStringA**)((byte*)vector + 16), (std.allocator_CStringA*)((byte*)vector + 8), default);
+			delete(first);
 		}
 		*(int*)((byte*)vector + 12) = 0;
 		*(int*)((byte*)vector + 16) = 0;
@@ -529,12 +528,11 @@ internal partial class Module1
 	}
 	internal unsafe static void DestroyStringRange(std.vector_CStringA* vector, ATL.CStringA* _First, ATL.CStringA* _Last)
 	{
-		std._Nonscalar_ptr_iterator_tag tag = default;
-		DestroyStrings(_First, _Last, (std.allocator_CStringA*)((byte*)vector + 8), tag);
+		DestroyStrings(_First, _Last, (std.allocator_CStringA*)((byte*)vector + 8), default);
 	}
 	internal unsafe static void DeallocateStrings(std.allocator_CStringA* allocator, ATL.CStringA* _Ptr, uint count)
 	{
-		delete((void*)_Ptr);
+		delete(_Ptr);
 	}
 	internal unsafe static ATL.CStringA* CopyStringsBackward(ATL.CStringA* _First, ATL.CStringA* _Last, ATL.CStringA* _Dest)
 	{
@@ -558,7 +556,6 @@ internal partial class Module1
 	}
 	internal unsafe static void ConstructStringAt(std.allocator_CStringA* allocator, ATL.CStringA* _Ptr, ATL.CStringA* _Val)
 	{
-		void* place = _Ptr;
 		bool constructed = false;
 		try
 		{
@@ -576,7 +573,7 @@ internal partial class Module1
 			// This only runs if the copy threw. The placement delete it calls does nothing.
 			if (!constructed)
 			{
-				delete(_Ptr, place);
+				delete(_Ptr, _Ptr);
 			}
 		}
 	}
@@ -800,7 +797,7 @@ internal partial class Module1
 	}
 	internal unsafe static int ToolbarIsUndoable(CRcApOpenToolbar* self, byte* isUndoable)
 	{
-		*(sbyte*)isUndoable = 0;
+		*isUndoable = 0;
 		return 0;
 	}
 	internal unsafe static ATL.ad* InitNullPointer(ATL.ad* holder)
